@@ -93,7 +93,7 @@ namespace UnityEngine {
 
 	public class GameObject : Object {
 		internal List<Component> components = new List<Component> ();
-		internal bool active = true;
+		internal bool active = true, prefab;
 		public string tag = "Untagged";
 		public Transform transform;
 
@@ -223,8 +223,11 @@ namespace UnityEngine {
 			if (parentTransform != null)
 				parentTransform.children.Remove (this);
 			parentTransform = parent;
-			if (parent != null)
+			if (parent != null) {
 				parent.children.Add (this);
+				if (parent.gameObject.prefab)
+					Host.Prefab (gameObject);
+			}
 			if (worldPositionStays)
 				position = world;
 		}
