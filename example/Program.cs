@@ -49,6 +49,8 @@ public static class Program {
 			break;
 		case "fall":
 			// Gravity: the player's vertical speed turns downward.
+			if (!GameManager.Instance.player)
+				return "no player";
 			Rigidbody2D rigid = GameManager.Instance.player.GetComponent<Rigidbody2D> ();
 			rigid.velocity = new Vector2 (rigid.velocity.x, Math.Min (rigid.velocity.y, 0f) - 1f);
 			break;

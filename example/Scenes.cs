@@ -25,7 +25,7 @@ public static class Scenes {
 		Host.AddScene ("GameScene", Game);
 	}
 
-	static void Menu () {
+	public static void Menu () {
 		Camera ();
 		GameObject canvas = Ui ("Canvas", null);
 		StartGame start = Obj ("MenuController", null, typeof (AudioSource), typeof (StartGame)).GetComponent<StartGame> ();
@@ -72,7 +72,7 @@ public static class Scenes {
 		start.levelSelectWorldView = Host.Prefab (world);
 	}
 
-	static void Game () {
+	public static void Game () {
 		GameObject cam = Camera ();
 		cam.AddComponent<CameraFollowPlayer> ();
 		GameBackground background = cam.AddComponent<GameBackground> ();

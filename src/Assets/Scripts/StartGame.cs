@@ -85,7 +85,7 @@ public class StartGame : MonoBehaviour {
 		Vector2 rMin = ButtonsGUI.GetComponent<RectTransform> ().offsetMin;
 		Vector2 rMax = ButtonsGUI.GetComponent<RectTransform> ().offsetMax;
 		int unlockCount = PlayerPrefs.GetInt (StaticStrings.PrefsMaxUnlockedLvl);
-		int worldsCount = unlockCount / 20;
+		int worldsCount = (unlockCount - 1) / 20;
 		ButtonsGUI.GetComponent<RectTransform> ().offsetMin = new Vector2 (rMin.x - (800f * ButtonsGUI.transform.localScale.x) * worldsCount, rMin.y);
 		ButtonsGUI.GetComponent<RectTransform> ().offsetMax = new Vector2 (rMax.x - (800f * ButtonsGUI.transform.localScale.x) * worldsCount, rMax.y);
 
