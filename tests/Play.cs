@@ -25,10 +25,8 @@ public abstract class Play {
 
 	protected static string Do (params string[] commands) {
 		string screen = null;
-		foreach (string command in commands) {
+		foreach (string command in commands)
 			screen = Program.Command (command);
-			System.IO.File.AppendAllText ("/tmp/log.txt", command + " => " + screen + "\n");
-		}
 		return screen;
 	}
 
