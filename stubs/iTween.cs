@@ -1,4 +1,4 @@
-// Small working replacement of iTween (the tweening library for Unity): MoveTo, ValueTo, FadeTo, ColorTo and Stop.
+// Small working replacement of iTween (the tweening library for Unity): MoveTo, ValueTo, FadeTo, ColorTo and Stop by type.
 // Each tween is a component on its target, advanced every frame; onupdate and oncomplete go through SendMessage.
 using System;
 using System.Collections;
@@ -37,15 +37,16 @@ public class iTween : MonoBehaviour {
 	}
 
 	public static void FadeTo (GameObject target, Hashtable args) {
-		Launch (target, "fade", args);
+		Launch (target, "color", args);
 	}
 
 	public static void ColorTo (GameObject target, Hashtable args) {
 		Launch (target, "color", args);
 	}
 
-	public static void Stop (GameObject target) {
-		foreach (iTween t in target.components.OfType<iTween> ().ToList ())
+	// Stops the target's tweens of one type: "move", "value" or "color" (a fade is a color tween).
+	public static void Stop (GameObject target, string type) {
+		foreach (iTween t in target.components.OfType<iTween> ().Where (t => t.kind == type).ToList ())
 			Destroy (t);
 	}
 
@@ -103,7 +104,7 @@ public class iTween : MonoBehaviour {
 		} else {
 			for (int i = 0; i < parts.Count; i++) {
 				Color from = fromColors [i];
-				Color to = kind == "fade" ? new Color (from.r, from.g, from.b, Convert.ToSingle (args ["alpha"])) : (Color)args ["color"];
+				Color to = args.ContainsKey ("alpha") ? new Color (from.r, from.g, from.b, Convert.ToSingle (args ["alpha"])) : (Color)args ["color"];
 				SetColor (parts [i], new Color (from.r + (to.r - from.r) * e, from.g + (to.g - from.g) * e, from.b + (to.b - from.b) * e, from.a + (to.a - from.a) * e));
 			}
 		}

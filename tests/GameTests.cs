@@ -164,6 +164,8 @@ public class GameTests : Play {
 		Assert.Contains ("panels: GameGUI, Paused", Do ("click Pause", "wait 2"));
 		Assert.Contains ("\"TIME 300\"", Program.Screen ());
 		Assert.Contains ("\"TIME 299\"", Do ("click Resume", "wait 0.6"));
+		Menu ();
+		Assert.Contains ("\"TIME 298\"", Do ("click Level 1", "click Pause", "click Resume", "wait 2"));
 	}
 
 	[Fact]

@@ -70,6 +70,9 @@ public class MenuTests : Play {
 		Assert.Contains ("[world4]", Program.Screen ());
 		Assert.Contains ("no button Next", Do ("click Next"));
 		Assert.Contains ("[world3]", Do ("click Prev", "wait 1"));
+		Do ("click Next", "click Level 1");
+		Menu ();
+		Assert.Contains ("[world2]", Do ("click Next", "wait 1"));
 	}
 
 	[Fact]

@@ -111,6 +111,21 @@ public class RuleTests : Play {
 	}
 
 	[Fact]
+	public void TheStarsEndLetsAPipeAndTheFinishRunOn () {
+		Level ();
+		HitFromBelow ("BonusBlock", 14f);
+		Do ("touch Shield", "wait 8.8", "touch BonusEnter", "press Down", "wait 1.6", "release Down", "leave BonusEnter");
+		Assert.Equal (new Vector2 (92f, 5f), (Vector2)Player.transform.position);
+		Player.StartProtectedByStar (0);
+		Do ("touch Physics", "touch BonusExit", "press Down", "wait 10");
+		Assert.Equal ("mainClip", Game.MusicManager.GetAudioClip ().name);
+		Level ();
+		HitFromBelow ("BonusBlock", 14f);
+		Do ("touch Shield", "wait 6", "touch FinishFlag");
+		Assert.Contains ("panels: LevelFinish", Do ("wait 9"));
+	}
+
+	[Fact]
 	public void ABonusBlockGivesItsBonusOnceAndOnlyWhenHitFromBelow () {
 		Level ();
 		HitFromBelow ("BonusBlock", 10f);

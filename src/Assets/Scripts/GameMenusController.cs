@@ -127,7 +127,10 @@ namespace GameUI {
 
 		public void Resume () {
 			Time.timeScale = 1f;
-			GameManager.Instance.playerController.startTimer ();
+			// Paused while loading, the timer is not running yet: StartLevel starts it
+			if (!LoadingCanvas.activeSelf) {
+				GameManager.Instance.playerController.startTimer ();
+			}
 			PauseGUI.SetActive (false);
 		}
 	}

@@ -51,7 +51,7 @@ public class MusicManager : MonoBehaviour {
 	public void PlayUndergroundMusic () { PlayMusic (undergroundClip); }
 	public void PlayWaterMusic () { PlayMusic (waterClip); }
 
-	// The star protection lasts as long as its music
+	// The star protection lasts as long as its music; past the flag the player is left to the castle's fade
 	public void PlayStarMusic () {
 		if (musicSource.clip != starClip) {
 			clipBeforeStar = musicSource.clip;
@@ -62,8 +62,12 @@ public class MusicManager : MonoBehaviour {
 	}
 
 	private void StopStarMusic () {
-		GameManager.Instance.playerController.DisableProtectedByStar ();
-		PlayMusic (clipBeforeStar);
+		if (!GameManager.Instance.playerController.isLevelFinished ()) {
+			GameManager.Instance.playerController.DisableProtectedByStar ();
+		}
+		if (musicSource.clip == starClip) {
+			PlayMusic (clipBeforeStar);
+		}
 	}
 
 	public void PlayBaloonSound () { PlaySound (baloonClip); }

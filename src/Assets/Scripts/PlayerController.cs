@@ -895,7 +895,7 @@ public class PlayerController : MonoBehaviour
 
 	public void DisableProtectedByStar()
 	{
-		iTween.Stop (gameObject);
+		iTween.Stop (gameObject, "color");
 		isProtected = false;
 		isProtectedByStar = false;
 		iTween.ColorTo(gameObject, iTween.Hash("color", Color.white, "time", 0f));

@@ -40,6 +40,7 @@ public class StartGame : MonoBehaviour {
 			AdsManager.Instance.showAd(Enums.AdLocation.GameStart);
 		}
 		GameManager.Instance.loadingGUIMenu = LoadingGUI;
+		GameManager.Instance.canSlideWorlds = true;
 
 		CookiesGUI.SetActive (false);
 		if (StaticStrings.showCookiesDialog && PlayerPrefs.GetInt (StaticStrings.PrefsCookiesDialogDisplayed) == 0) {
