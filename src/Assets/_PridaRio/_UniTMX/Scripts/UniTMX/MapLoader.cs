@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using X_UniTMX.Internal;
 
 namespace X_UniTMX.Internal {
 	public class MapLoader : MonoBehaviour {
@@ -132,7 +131,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer physLayer = TiledMap.GetObjectLayer("physics");
 				List<MapObject> phLayer = physLayer.Objects;
 				for (int i = 0; i < phLayer.Count; i++) {
-					GameObject temp = Instantiate(physicsPrefab, new Vector3(phLayer[i].Bounds.x, cameraSize - phLayer[i].Bounds.y, 0), Quaternion.identity) as GameObject;
+					GameObject temp = Instantiate(physicsPrefab, new Vector3(phLayer[i].Bounds.x, cameraSize - phLayer[i].Bounds.y, 0), Quaternion.identity);
 					temp.GetComponent<BoxCollider2D>().size = new Vector2(phLayer[i].Bounds.size.x, phLayer[i].Bounds.size.y);
 					temp.GetComponent<BoxCollider2D>().offset = new Vector2(phLayer[i].Bounds.size.x/2, -phLayer[i].Bounds.size.y/2);
 					temp.GetComponent<PhysicsColliderObject>().setEnemyObstaclesPositions();
@@ -145,7 +144,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer physLayer = TiledMap.GetObjectLayer("enemies_obstacles");
 				List<MapObject> phLayer = physLayer.Objects;
 				for (int i = 0; i < phLayer.Count; i++) {
-					GameObject temp = Instantiate(enemyObstaclePrefab, new Vector3(phLayer[i].Bounds.x, cameraSize - phLayer[i].Bounds.y, 0), Quaternion.identity) as GameObject;
+					GameObject temp = Instantiate(enemyObstaclePrefab, new Vector3(phLayer[i].Bounds.x, cameraSize - phLayer[i].Bounds.y, 0), Quaternion.identity);
 					temp.GetComponent<BoxCollider2D>().size = new Vector2(phLayer[i].Bounds.size.x, phLayer[i].Bounds.size.y);
 					temp.GetComponent<BoxCollider2D>().offset = new Vector2(phLayer[i].Bounds.size.x/2, -phLayer[i].Bounds.size.y/2);
 				}
@@ -157,7 +156,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer enemiesLayer = TiledMap.GetObjectLayer("player");
 				List<MapObject> listEnemies = enemiesLayer.Objects;
 
-				GameManager.Instance.player = Instantiate(playerPrefab, new Vector3(listEnemies[0].Bounds.x, cameraSize - listEnemies[0].Bounds.y, 0), Quaternion.identity) as GameObject;
+				GameManager.Instance.player = Instantiate(playerPrefab, new Vector3(listEnemies[0].Bounds.x, cameraSize - listEnemies[0].Bounds.y, 0), Quaternion.identity);
 			}
 			#endregion
 			
@@ -170,61 +169,61 @@ namespace X_UniTMX.Internal {
 					GameObject tempEnemy = null;
 					if(enemyName.Equals("cactus")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(cactusPrefab) as GameObject;
+						tempEnemy = Instantiate(cactusPrefab);
 					} else if(enemyName.Equals("snowman")){
-						tempEnemy = Instantiate(cannonPrefab) as GameObject;
+						tempEnemy = Instantiate(cannonPrefab);
 					} else if(enemyName.Equals("worm")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(mushroomPrefab) as GameObject;
+						tempEnemy = Instantiate(mushroomPrefab);
 					} else if(enemyName.Equals("snail")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(snailPrefab) as GameObject;
+						tempEnemy = Instantiate(snailPrefab);
 					} else if(enemyName.Equals("turtle")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(turtlePrefab) as GameObject;
+						tempEnemy = Instantiate(turtlePrefab);
 					} else if(enemyName.Equals("frog")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(frogPrefab) as GameObject;
+						tempEnemy = Instantiate(frogPrefab);
 					} else if(enemyName.Equals("hedgehog")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(hedgehogPrefab) as GameObject;
+						tempEnemy = Instantiate(hedgehogPrefab);
 					} else if(enemyName.Equals("spider")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(spiderPrefab) as GameObject;
+						tempEnemy = Instantiate(spiderPrefab);
 					} else if(enemyName.Equals("bird")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(birdPrefab) as GameObject;
+						tempEnemy = Instantiate(birdPrefab);
 					} else if(enemyName.Equals("vbird")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(verticalBirdPrefab) as GameObject;
+						tempEnemy = Instantiate(verticalBirdPrefab);
 					} else if(enemyName.Equals("bee")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(beePrefab) as GameObject;
+						tempEnemy = Instantiate(beePrefab);
 					} else if(enemyName.Equals("chain")){
-						tempEnemy = Instantiate(chainPrefab) as GameObject;
+						tempEnemy = Instantiate(chainPrefab);
 					} else if(enemyName.Equals("chain2")){
-						tempEnemy = Instantiate(chainLongPrefab) as GameObject;
+						tempEnemy = Instantiate(chainLongPrefab);
 					} else if(enemyName.Equals("fireball")){
-						tempEnemy = Instantiate(fireballPrefab) as GameObject;
+						tempEnemy = Instantiate(fireballPrefab);
 					} else if(enemyName.Equals("saw")){
-						tempEnemy = Instantiate(sawPrefab) as GameObject;
+						tempEnemy = Instantiate(sawPrefab);
 					} else if(enemyName.Equals("ffish")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(flyingFishPrefab) as GameObject;
+						tempEnemy = Instantiate(flyingFishPrefab);
 					} else if(enemyName.Equals("fblock")){
-						tempEnemy = Instantiate(fallingBlockPrefab) as GameObject;
+						tempEnemy = Instantiate(fallingBlockPrefab);
 					}else if(enemyName.Equals("sea_bomb")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(seaBombPrefab) as GameObject;
+						tempEnemy = Instantiate(seaBombPrefab);
 					} else if(enemyName.Equals("sea_fish")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(seaFishPrefab) as GameObject;
+						tempEnemy = Instantiate(seaFishPrefab);
 					} else if(enemyName.Equals("octopus")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(octopusPrefab) as GameObject;
+						tempEnemy = Instantiate(octopusPrefab);
 					} else if(enemyName.Equals("crab")){
 						GameManager.Instance.maxScore += 100;
-						tempEnemy = Instantiate(crabPrefab) as GameObject;
+						tempEnemy = Instantiate(crabPrefab);
 					}
 
 					// BOSS
@@ -232,21 +231,21 @@ namespace X_UniTMX.Internal {
 						GameManager.Instance.maxScore += 7000;
 						string bossNumber = listEnemies[i].GetPropertyAsString("2");
 						if(bossNumber.Equals("1")){
-							tempEnemy = Instantiate(boss1Prefab) as GameObject;
+							tempEnemy = Instantiate(boss1Prefab);
 						} else if(bossNumber.Equals("2")){
-							tempEnemy = Instantiate(boss2Prefab) as GameObject;
+							tempEnemy = Instantiate(boss2Prefab);
 						} else if(bossNumber.Equals("3")){
-							tempEnemy = Instantiate(boss3Prefab) as GameObject;
+							tempEnemy = Instantiate(boss3Prefab);
 						} else if(bossNumber.Equals("4")){
-							tempEnemy = Instantiate(boss4Prefab) as GameObject;
+							tempEnemy = Instantiate(boss4Prefab);
 						} else if(bossNumber.Equals("5")){
-							tempEnemy = Instantiate(boss5Prefab) as GameObject;
+							tempEnemy = Instantiate(boss5Prefab);
 						} else if(bossNumber.Equals("6")){
-							tempEnemy = Instantiate(boss6Prefab) as GameObject;
+							tempEnemy = Instantiate(boss6Prefab);
 						} else if(bossNumber.Equals("7")){
-							tempEnemy = Instantiate(boss7Prefab) as GameObject;
+							tempEnemy = Instantiate(boss7Prefab);
 						} else if(bossNumber.Equals("8")){
-							tempEnemy = Instantiate(boss8Prefab) as GameObject;
+							tempEnemy = Instantiate(boss8Prefab);
 						}
 						
 					}
@@ -264,7 +263,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer bonuslayer = TiledMap.GetObjectLayer("bonus_blocks");
 				List<MapObject> listBonus = bonuslayer.Objects;
 				for (int i = 0; i < listBonus.Count; i++) {
-					GameObject tempBonus = Instantiate(bonusBlockPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity) as GameObject;
+					GameObject tempBonus = Instantiate(bonusBlockPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity);
 					Block_Bonus tempBonusBlock = tempBonus.GetComponent<Block_Bonus>();
 					string bonusType = listBonus[i].GetPropertyAsString("1");
 					if(bonusType.Equals("coin")){
@@ -290,7 +289,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer bonuslayer = TiledMap.GetObjectLayer("hidden_blocks");
 				List<MapObject> listBonus = bonuslayer.Objects;
 				for (int i = 0; i < listBonus.Count; i++) {
-					GameObject tempBonus = Instantiate(hiddenBlockPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity) as GameObject;
+					GameObject tempBonus = Instantiate(hiddenBlockPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity);
 					Block_Bonus_Hidden tempBonusBlock = tempBonus.GetComponent<Block_Bonus_Hidden>();
 					string bonusType = listBonus[i].GetPropertyAsString("1");
 					if(bonusType.Equals("coin")){
@@ -316,7 +315,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer bonuslayer = TiledMap.GetObjectLayer("destroyable_blocks");
 				List<MapObject> listBonus = bonuslayer.Objects;
 				for (int i = 0; i < listBonus.Count; i++) {
-					GameObject tempBonus = Instantiate(destroyBlockPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity) as GameObject;
+					GameObject tempBonus = Instantiate(destroyBlockPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity);
 					DestroyBlock tempBonusBlock = tempBonus.GetComponent<DestroyBlock>();
 					string blockType = listBonus[i].GetPropertyAsString("1");
 					tempBonusBlock.spriteType = int.Parse(blockType);
@@ -380,7 +379,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer bonuslayer = TiledMap.GetObjectLayer("trap");
 				List<MapObject> listBonus = bonuslayer.Objects;
 				for (int i = 0; i < listBonus.Count; i++) {
-					GameObject temp = Instantiate(trapPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity) as GameObject;
+					GameObject temp = Instantiate(trapPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity);
 					temp.GetComponent<BoxCollider2D>().size = new Vector2(listBonus[i].Bounds.size.x, listBonus[i].Bounds.size.y);
 					temp.GetComponent<BoxCollider2D>().offset = new Vector2(listBonus[i].Bounds.size.x/2, -listBonus[i].Bounds.size.y/2);
 				}
@@ -427,7 +426,7 @@ namespace X_UniTMX.Internal {
 					} else if(checkType.Equals("spawn")){
 						GameManager.Instance.bonusSpawnPosition = new Vector2(hiddenBonusCheckpointList[i].Bounds.x, cameraSize - hiddenBonusCheckpointList[i].Bounds.y);
 					} else if(checkType.Equals("clouds_exit")){
-						GameObject temp = Instantiate(bonusCloudsExitPrefab, new Vector3(hiddenBonusCheckpointList[i].Bounds.x, cameraSize - hiddenBonusCheckpointList[i].Bounds.y, 0), Quaternion.identity) as GameObject;
+						GameObject temp = Instantiate(bonusCloudsExitPrefab, new Vector3(hiddenBonusCheckpointList[i].Bounds.x, cameraSize - hiddenBonusCheckpointList[i].Bounds.y, 0), Quaternion.identity);
 						temp.GetComponent<BoxCollider2D>().size = new Vector2(hiddenBonusCheckpointList[i].Bounds.size.x, hiddenBonusCheckpointList[i].Bounds.size.y);
 						temp.GetComponent<BoxCollider2D>().offset = new Vector2(hiddenBonusCheckpointList[i].Bounds.size.x/2, -hiddenBonusCheckpointList[i].Bounds.size.y/2);
 					} else if(checkType.Equals("clouds_finish")){
@@ -510,7 +509,7 @@ namespace X_UniTMX.Internal {
 				MapObjectLayer horizontalPlatforms = TiledMap.GetObjectLayer("platform_horizontal");
 				List<MapObject> listhorizontalplatforms = horizontalPlatforms.Objects;
 				for (int i = 0; i < listhorizontalplatforms.Count; i++) {
-					GameObject temp = Instantiate(horizontalPlatofrmPrefab, new Vector3(listhorizontalplatforms[i].Bounds.x, cameraSize - listhorizontalplatforms[i].Bounds.y), Quaternion.identity) as GameObject;
+					GameObject temp = Instantiate(horizontalPlatofrmPrefab, new Vector3(listhorizontalplatforms[i].Bounds.x, cameraSize - listhorizontalplatforms[i].Bounds.y), Quaternion.identity);
 					string distanceString = listhorizontalplatforms[i].GetPropertyAsString("1");
 					temp.GetComponent<MovingPlatformHorizontal>().distance = int.Parse(distanceString);
 				}
