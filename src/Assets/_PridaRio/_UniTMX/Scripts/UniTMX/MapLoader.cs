@@ -141,22 +141,22 @@ namespace X_UniTMX.Internal {
 
 			#region ENEMY OBSTACLES
 			if(TiledMap.GetObjectLayer("enemies_obstacles")!=null){
-				MapObjectLayer physLayer = TiledMap.GetObjectLayer("enemies_obstacles");
-				List<MapObject> phLayer = physLayer.Objects;
-				for (int i = 0; i < phLayer.Count; i++) {
-					GameObject temp = Instantiate(enemyObstaclePrefab, new Vector3(phLayer[i].Bounds.x, cameraSize - phLayer[i].Bounds.y, 0), Quaternion.identity);
-					temp.GetComponent<BoxCollider2D>().size = new Vector2(phLayer[i].Bounds.size.x, phLayer[i].Bounds.size.y);
-					temp.GetComponent<BoxCollider2D>().offset = new Vector2(phLayer[i].Bounds.size.x/2, -phLayer[i].Bounds.size.y/2);
+				MapObjectLayer obstaclesLayer = TiledMap.GetObjectLayer("enemies_obstacles");
+				List<MapObject> listObstacles = obstaclesLayer.Objects;
+				for (int i = 0; i < listObstacles.Count; i++) {
+					GameObject temp = Instantiate(enemyObstaclePrefab, new Vector3(listObstacles[i].Bounds.x, cameraSize - listObstacles[i].Bounds.y, 0), Quaternion.identity);
+					temp.GetComponent<BoxCollider2D>().size = new Vector2(listObstacles[i].Bounds.size.x, listObstacles[i].Bounds.size.y);
+					temp.GetComponent<BoxCollider2D>().offset = new Vector2(listObstacles[i].Bounds.size.x/2, -listObstacles[i].Bounds.size.y/2);
 				}
 			}
 			#endregion
 
 			#region PLAYER
 			if(TiledMap.GetObjectLayer("player")!=null){
-				MapObjectLayer enemiesLayer = TiledMap.GetObjectLayer("player");
-				List<MapObject> listEnemies = enemiesLayer.Objects;
+				MapObjectLayer playerLayer = TiledMap.GetObjectLayer("player");
+				List<MapObject> listPlayer = playerLayer.Objects;
 
-				GameManager.Instance.player = Instantiate(playerPrefab, new Vector3(listEnemies[0].Bounds.x, cameraSize - listEnemies[0].Bounds.y, 0), Quaternion.identity);
+				GameManager.Instance.player = Instantiate(playerPrefab, new Vector3(listPlayer[0].Bounds.x, cameraSize - listPlayer[0].Bounds.y, 0), Quaternion.identity);
 			}
 			#endregion
 			
@@ -342,46 +342,46 @@ namespace X_UniTMX.Internal {
 				}
 			}
 			
-			// DESTROY BLOCKS
+			// STAND DESTROY BLOCKS
 			if(TiledMap.GetObjectLayer("stand_destroy_blocks")!=null){
-				MapObjectLayer stabdDestroyLayer = TiledMap.GetObjectLayer("stand_destroy_blocks");
-				List<MapObject> listStebdDestroy = stabdDestroyLayer.Objects;
-				for (int i = 0; i < listStebdDestroy.Count; i++) {
-					Instantiate(standBlockPrefab, new Vector3(listStebdDestroy[i].Bounds.x, cameraSize - listStebdDestroy[i].Bounds.y, 0), Quaternion.identity);
+				MapObjectLayer standDestroyLayer = TiledMap.GetObjectLayer("stand_destroy_blocks");
+				List<MapObject> listStandDestroy = standDestroyLayer.Objects;
+				for (int i = 0; i < listStandDestroy.Count; i++) {
+					Instantiate(standBlockPrefab, new Vector3(listStandDestroy[i].Bounds.x, cameraSize - listStandDestroy[i].Bounds.y, 0), Quaternion.identity);
 				}
 			}
 			#endregion
 
 			#region COINS
 			if(TiledMap.GetObjectLayer("coins")!=null){
-				MapObjectLayer bonuslayer = TiledMap.GetObjectLayer("coins");
-				List<MapObject> listBonus = bonuslayer.Objects;
-				for (int i = 0; i < listBonus.Count; i++) {
+				MapObjectLayer coinsLayer = TiledMap.GetObjectLayer("coins");
+				List<MapObject> listCoins = coinsLayer.Objects;
+				for (int i = 0; i < listCoins.Count; i++) {
 					GameManager.Instance.maxScore += 50;
 
-					Instantiate(coinPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity);
+					Instantiate(coinPrefab, new Vector3(listCoins[i].Bounds.x, cameraSize - listCoins[i].Bounds.y, 0), Quaternion.identity);
 				}
 			}
 			#endregion
 
 			#region TRAMPOLINE
 			if(TiledMap.GetObjectLayer("trampoline")!=null){
-				MapObjectLayer bonuslayer = TiledMap.GetObjectLayer("trampoline");
-				List<MapObject> listBonus = bonuslayer.Objects;
-				for (int i = 0; i < listBonus.Count; i++) {
-					Instantiate(trampolinePrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity);
+				MapObjectLayer trampolineLayer = TiledMap.GetObjectLayer("trampoline");
+				List<MapObject> listTrampolines = trampolineLayer.Objects;
+				for (int i = 0; i < listTrampolines.Count; i++) {
+					Instantiate(trampolinePrefab, new Vector3(listTrampolines[i].Bounds.x, cameraSize - listTrampolines[i].Bounds.y, 0), Quaternion.identity);
 				}
 			}
 			#endregion
 
 			#region TRAP
 			if(TiledMap.GetObjectLayer("trap")!=null){
-				MapObjectLayer bonuslayer = TiledMap.GetObjectLayer("trap");
-				List<MapObject> listBonus = bonuslayer.Objects;
-				for (int i = 0; i < listBonus.Count; i++) {
-					GameObject temp = Instantiate(trapPrefab, new Vector3(listBonus[i].Bounds.x, cameraSize - listBonus[i].Bounds.y, 0), Quaternion.identity);
-					temp.GetComponent<BoxCollider2D>().size = new Vector2(listBonus[i].Bounds.size.x, listBonus[i].Bounds.size.y);
-					temp.GetComponent<BoxCollider2D>().offset = new Vector2(listBonus[i].Bounds.size.x/2, -listBonus[i].Bounds.size.y/2);
+				MapObjectLayer trapLayer = TiledMap.GetObjectLayer("trap");
+				List<MapObject> listTraps = trapLayer.Objects;
+				for (int i = 0; i < listTraps.Count; i++) {
+					GameObject temp = Instantiate(trapPrefab, new Vector3(listTraps[i].Bounds.x, cameraSize - listTraps[i].Bounds.y, 0), Quaternion.identity);
+					temp.GetComponent<BoxCollider2D>().size = new Vector2(listTraps[i].Bounds.size.x, listTraps[i].Bounds.size.y);
+					temp.GetComponent<BoxCollider2D>().offset = new Vector2(listTraps[i].Bounds.size.x/2, -listTraps[i].Bounds.size.y/2);
 				}
 			}
 			#endregion
@@ -452,8 +452,8 @@ namespace X_UniTMX.Internal {
 			#region PLATFORMS
 			// BIG QUAD
 			if(TiledMap.GetObjectLayer("platform_motor_big")!=null){
-				MapObjectLayer qvadLayer = TiledMap.GetObjectLayer("platform_motor_big");
-				List<MapObject> listbigplatforms = qvadLayer.Objects;
+				MapObjectLayer quadLayer = TiledMap.GetObjectLayer("platform_motor_big");
+				List<MapObject> listbigplatforms = quadLayer.Objects;
 				for (int i = 0; i < listbigplatforms.Count; i++) {
 					Instantiate(quadPlatofrmPrefab, new Vector3(listbigplatforms[i].Bounds.x, cameraSize - listbigplatforms[i].Bounds.y), Quaternion.identity);
 				}
@@ -488,8 +488,8 @@ namespace X_UniTMX.Internal {
 
 			// VERTICAL
 			if(TiledMap.GetObjectLayer("platform_vertical")!=null){
-				MapObjectLayer verticalPlatofrm = TiledMap.GetObjectLayer("platform_vertical");
-				List<MapObject> listverticalplatforms = verticalPlatofrm.Objects;
+				MapObjectLayer verticalPlatforms = TiledMap.GetObjectLayer("platform_vertical");
+				List<MapObject> listverticalplatforms = verticalPlatforms.Objects;
 				for (int i = 0; i < listverticalplatforms.Count; i++) {
 					Instantiate(verticalPlatofrmPrefab, new Vector3(listverticalplatforms[i].Bounds.x, cameraSize - listverticalplatforms[i].Bounds.y), Quaternion.identity);
 				}
