@@ -106,7 +106,7 @@ public class PlayerController : MonoBehaviour
     private GameObject ScoreText;
     private int time;
 
-    private bool swimAnimationinished = true;
+    private bool swimAnimationFinished = true;
 
 	void Start ()
 	{
@@ -239,7 +239,7 @@ public class PlayerController : MonoBehaviour
 	{
 		if (!isDead)
 		{
-			swimAnimationinished = false;
+			swimAnimationFinished = false;
 			int index = 0;
 			while (index < swimFrames[0].array.Length)
 			{
@@ -248,7 +248,7 @@ public class PlayerController : MonoBehaviour
 				yield return new WaitForSeconds(animationSpeedSlow);
 				++index;
 			}
-			swimAnimationinished = true;
+			swimAnimationFinished = true;
 			if (feetContact == 0 && !isDead)
 				StartCoroutine(SwimAnimation());
 		}
@@ -551,7 +551,7 @@ public class PlayerController : MonoBehaviour
 		{
 			if (isSwimming)
 			{
-				if (swimAnimationinished)
+				if (swimAnimationFinished)
 					StartCoroutine(SwimAnimation());
 			}
 			else
@@ -968,15 +968,15 @@ public class PlayerController : MonoBehaviour
 		
 		animationSpeed = animationSpeedSlow;
 		
-		float yVelocity = transform.position.y;
+		float yPosition = transform.position.y;
 		
-		if (yVelocity > 3.25f) // Flag max position
-			yVelocity = 3.25f;
+		if (yPosition > 3.25f) // Flag max position
+			yPosition = 3.25f;
 		
 		if (lifes == 1)
-			transform.position = new Vector2 (x - 0.75f, yVelocity);
+			transform.position = new Vector2 (x - 0.75f, yPosition);
 		else
-			transform.position = new Vector2 (x - 1f, yVelocity);
+			transform.position = new Vector2 (x - 1f, yPosition);
 
 		coll.enabled = false;
 		
