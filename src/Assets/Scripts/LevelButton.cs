@@ -20,10 +20,10 @@ public class LevelButton : MonoBehaviour
 		this.lvl = lvl;
 		text = textObject.GetComponent<Text>();
 		transform.GetComponent<RectTransform>().localPosition = position;
-		int locked = PlayerPrefs.GetInt (StaticStrings.PrefsUnlockedLevels + lvl),
+		int unlocked = PlayerPrefs.GetInt (StaticStrings.PrefsUnlockedLevels + lvl),
 			openStars = PlayerPrefs.GetInt (StaticStrings.PrefsStars + lvl);
 
-		if (locked == 0 && lvl > 1 && !StaticStrings.UnlockAllLevels) {
+		if (unlocked == 0 && lvl > 1 && !StaticStrings.UnlockAllLevels) {
 			textObject.SetActive (false);
 			GetComponent<Image> ().sprite = lockedSprite;
 			this.locked = true;

@@ -28,7 +28,7 @@ public class LevelSelectWorldView : MonoBehaviour {
 
 	private void InitButtons(int index){
 		float buttonSize = 85f;
-		int aux = 0;
+		int row = 0;
 		int initialCount = index*4;
 		for (int i = initialCount; i < index*4+4; i++) {
 			for (int j = 0; j < 5; j++) {
@@ -38,9 +38,9 @@ public class LevelSelectWorldView : MonoBehaviour {
 				}
 				GameObject button = Instantiate (buttonPrefab);
 				button.transform.SetParent (transform,false);
-				button.GetComponent<LevelButton> ().InitButton (current, new Vector2(-(buttonSize*2f)+(j*buttonSize), (buttonSize/2f)+buttonSize-(aux*buttonSize)));
+				button.GetComponent<LevelButton> ().InitButton (current, new Vector2(-(buttonSize*2f)+(j*buttonSize), (buttonSize/2f)+buttonSize-(row*buttonSize)));
 			}
-			aux++;
+			row++;
 		}
 	}
 
@@ -48,12 +48,11 @@ public class LevelSelectWorldView : MonoBehaviour {
 		if (GameManager.Instance.canSlideWorlds) {
 			GameManager.Instance.canSlideWorlds = false;
 			Vector2 rMin = transform.parent.GetComponent<RectTransform> ().offsetMin;
-			Vector2 rMax = transform.parent.GetComponent<RectTransform> ().offsetMax;
 			
 			iTween.ValueTo (gameObject, iTween.Hash (
 				"time", .4f,
 				"from", rMin.x,
-				"to", rMin.x - (800f * transform.parent.transform.localScale.x),
+				"to", rMin.x - (800f * transform.parent.localScale.x),
 				"easetype", iTween.EaseType.easeOutQuad,
 				"onupdate", "ApplySlide",
 				"oncomplete", "enableCanSlideWorlds"
@@ -65,12 +64,11 @@ public class LevelSelectWorldView : MonoBehaviour {
 		if (GameManager.Instance.canSlideWorlds) {
 			GameManager.Instance.canSlideWorlds = false;
 			Vector2 rMin = transform.parent.GetComponent<RectTransform> ().offsetMin;
-			Vector2 rMax = transform.parent.GetComponent<RectTransform> ().offsetMax;
 
 			iTween.ValueTo (gameObject, iTween.Hash (
 				"time", .4f,
 				"from", rMin.x,
-				"to", rMin.x + (800f * transform.parent.transform.localScale.x),
+				"to", rMin.x + (800f * transform.parent.localScale.x),
 				"easetype", iTween.EaseType.easeOutQuad,
 				"onupdate", "ApplySlide",
 				"oncomplete", "enableCanSlideWorlds"
