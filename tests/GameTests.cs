@@ -55,7 +55,7 @@ public class GameTests : Play {
 		Assert.Contains ("velocity (-11.00, 0.00)", Do ("release Right", "press Left", "wait 0.1"));
 		Assert.True (Player.isFlipped ());
 		Assert.Contains ("velocity (-18.00, 0.00)", Do ("press Z"));
-		Assert.NotNull (GameObject.Find ("Bullet(Clone)"));
+		Assert.True (GameObject.Find ("Bullet(Clone)").transform.position.x < Player.transform.position.x);
 		Assert.Contains ("velocity (-18.00, 20.00), sprite jump1_0", Do ("press Space"));
 	}
 
@@ -117,6 +117,14 @@ public class GameTests : Play {
 		Assert.Contains ("lifes 1, at (40.00, -5.00)", screen);
 		Assert.Contains ("panels: MenuGUI, LevelSelectGUI", Do ("fall", "wait 4", "click Menu"));
 		Assert.False (Game.checkpointReached);
+	}
+
+	[Fact]
+	public void ARestartAtACheckpointReachedSwimmingSwimsAgain () {
+		Level ();
+		Game.BonusLevelType = Enums.BonusLevelType.Water;
+		Do ("touch BonusEnter", "press Down", "wait 1.6", "release Down", "leave BonusEnter", "touch Checkpoint", "touch Trap", "wait 4");
+		Assert.Contains ("velocity (8.00, 0.00)", Do ("click Restart", "wait 1.2", "press Right", "wait 0.1"));
 	}
 
 	[Fact]

@@ -166,7 +166,8 @@ public class PlayerController : MonoBehaviour
         rigid = GetComponent<Rigidbody2D>();
         coll = GetComponent<BoxCollider2D>();
 
-		moveVelocity = moveVelocitySlow;
+		if (!isSwimming)
+			moveVelocity = moveVelocitySlow;
 		animationSpeed = animationSpeedSlow;
 
 		cameraCollider = Instantiate(cameraColliderPrefab);
@@ -370,7 +371,7 @@ public class PlayerController : MonoBehaviour
 		{ 
 			GameManager.Instance.MusicManager.PlayShotSound();
 			canShotNow = false;
-            Instantiate(BulletPrefab, new Vector3(transform.position.x + 0.71f, transform.position.y + 1.4f, 0f), new Quaternion());
+            Instantiate(BulletPrefab, new Vector3(transform.position.x + (isFlipped() ? -0.71f : 0.71f), transform.position.y + 1.4f, 0f), new Quaternion());
 			if (!isSwimming)
 			{
 				CancelWalkAnimation ();
